@@ -69,7 +69,7 @@ public class RepulsionBehaviour : MonoBehaviour
         timeTillPulse += Time.deltaTime;
         if (timeTillPulse > pulseCooldown && Input.GetAxisRaw("Fire1") > 0 && timeTillPulse > pulseCooldown)
         {
-            PlayerController.instance.sfxController.PlaySound(SFXController.Sounds.Repulsion); 
+            PlayerController.instance.sfxController.PlaySound(PlaySoundEffects.Sounds.Repulsion); 
             PulseParticle();
             if(GameUIManager.player1Health > 0)
             { 

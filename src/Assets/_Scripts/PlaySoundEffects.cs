@@ -7,6 +7,12 @@ public class PlaySoundEffects : MonoBehaviour
     [HideInInspector]
     public AudioSource audioSR;
 
+    //Named sound slots
+    public enum Sounds
+    {
+        Repulsion = 6
+    }
+
     // Start is called before the first frame update
     void Start()
     {
@@ -17,5 +23,10 @@ public class PlaySoundEffects : MonoBehaviour
     {
         audioSR.clip = soundEffects[soundFile];
         audioSR.Play();
+    }
+
+    public void PlaySound(Sounds sound)
+    {
+        PlaySound((int)sound);
     }
 }

@@ -1,0 +1,220 @@
+// Stand-in for the Unity engine: plain 2D physics (circle shapes, no solver), contacts and particles.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace UnityEngine
+{
+    public enum RigidbodyType2D { Dynamic, Kinematic, Static }
+
+    public class Rigidbody2D : Component
+    {
+        public Vector2 velocity;
+        public float mass = 1f;
+        public RigidbodyType2D bodyType = RigidbodyType2D.Dynamic;
+        [NonSerialized] internal Vector2? moveTo;
+
+        public void MovePosition(Vector2 position) => moveTo = position;
+        public void AddRelativeForce(Vector2 force) => velocity += (Vector2)(transform.rotation * force) / mass * Time.deltaTime;
+        public void AddForceAtPosition(Vector2 force, Vector2 position) => velocity += force / mass * Time.deltaTime;
+    }
+
+    public class Collider2D : Behaviour
+    {
+        public bool isTrigger;
+        // a circle at the object's position
+        internal virtual float Radius => Mathf.Max(transform.localScale.x, transform.localScale.y) / 2f;
+        internal bool Touches(Vector2 point, float radius) => (point - (Vector2)transform.position).magnitude < Radius + radius;
+    }
+
+    public class CircleCollider2D : Collider2D
+    {
+        public float radius = 0.5f;
+        internal override float Radius => radius * Mathf.Max(transform.localScale.x, transform.localScale.y);
+    }
+
+    public class PolygonCollider2D : Collider2D
+    {
+    }
+
+    public class Collision2D
+    {
+        public Collider2D collider { get; internal set; }
+        public GameObject gameObject => collider.gameObject;
+    }
+
+    public struct RaycastHit2D
+    {
+        public Collider2D collider { get; internal set; }
+        public Transform transform => collider?.transform;
+        public static implicit operator bool(RaycastHit2D hit) => hit.collider != null;
+    }
+
+    public static class Physics2D
+    {
+        internal static readonly HashSet<(int, int)> ignored = new HashSet<(int, int)>();
+        internal static readonly HashSet<(Collider2D, Collider2D)> touching = new HashSet<(Collider2D, Collider2D)>();
+
+        public static void IgnoreLayerCollision(int layer1, int layer2)
+        {
+            ignored.Add((layer1, layer2));
+            ignored.Add((layer2, layer1));
+        }
+
+        static List<Collider2D> Colliders(int layerMask = -1) => Engine.ActiveObjects()
+            .Where(g => (layerMask & (1 << g.layer)) != 0)
+            .SelectMany(g => g.components.OfType<Collider2D>()).Where(c => c.enabled).ToList();
+
+        public static Collider2D[] OverlapCircleAll(Vector2 point, float radius, int layerMask) =>
+            Colliders(layerMask).Where(c => c.Touches(point, radius)).ToArray();
+
+        // Only casts of distance 0 are made: the nearest collider that overlaps the circle
+        public static RaycastHit2D CircleCast(Vector2 origin, float radius, Vector2 direction, float distance, int layerMask) =>
+            new RaycastHit2D
+            {
+                collider = OverlapCircleAll(origin, radius, layerMask)
+                    .OrderBy(c => ((Vector2)c.transform.position - origin).magnitude).FirstOrDefault()
+            };
+
+        public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance, int layerMask)
+        {
+            Vector2 d = direction.normalized;
+            Collider2D nearest = null;
+            float nearestAt = float.MaxValue;
+            foreach (Collider2D c in Colliders(layerMask))
+            {
+                Vector2 toCentre = (Vector2)c.transform.position - origin;
+                float along = Vector2.Dot(toCentre, d);
+                float off2 = toCentre.magnitude * toCentre.magnitude - along * along;
+                float r = c.Radius;
+                if (off2 > r * r)
+                    continue;
+                float at = Mathf.Max(0f, along - (float)Math.Sqrt(r * r - off2));
+                if (along + r >= 0 && at <= distance && at < nearestAt)
+                {
+                    nearest = c;
+                    nearestAt = at;
+                }
+            }
+            return new RaycastHit2D { collider = nearest };
+        }
+
+        // The physics step: bodies move, new contacts are sent, particles live and hit
+        internal static void Step()
+        {
+            float dt = Time.deltaTime;
+            foreach (Rigidbody2D body in Engine.ActiveObjects().SelectMany(g => g.components.OfType<Rigidbody2D>()))
+            {
+                if (body.moveTo.HasValue)
+                    body.transform.position = new Vector3(body.moveTo.Value.x, body.moveTo.Value.y, body.transform.position.z);
+                else if (body.bodyType != RigidbodyType2D.Static)
+                    body.transform.position += (Vector3)(body.velocity * dt);
+                body.moveTo = null;
+            }
+
+            List<Collider2D> colliders = Colliders();
+            List<(Collider2D, Collider2D)> began = new List<(Collider2D, Collider2D)>();
+            HashSet<(Collider2D, Collider2D)> now = new HashSet<(Collider2D, Collider2D)>();
+            for (int i = 0; i < colliders.Count; i++)
+            {
+                for (int j = i + 1; j < colliders.Count; j++)
+                {
+                    Collider2D a = colliders[i], b = colliders[j];
+                    if (a.gameObject == b.gameObject || ignored.Contains((a.gameObject.layer, b.gameObject.layer))
+                        || !a.Touches(b.transform.position, b.Radius))
+                        continue;
+                    now.Add((a, b));
+                    if (!touching.Contains((a, b)))
+                        began.Add((a, b));
+                }
+            }
+            touching.Clear();
+            touching.UnionWith(now);
+            foreach ((Collider2D a, Collider2D b) in began)
+            {
+                if (a.isTrigger || b.isTrigger)
+                {
+                    Engine.SendAll(a.gameObject, "OnTriggerEnter2D", b);
+                    Engine.SendAll(b.gameObject, "OnTriggerEnter2D", a);
+                }
+                else
+                {
+                    Engine.SendAll(a.gameObject, "OnCollisionEnter2D", new Collision2D { collider = b });
+                    Engine.SendAll(b.gameObject, "OnCollisionEnter2D", new Collision2D { collider = a });
+                }
+            }
+
+            foreach (ParticleSystem ps in Engine.ActiveObjects().SelectMany(g => g.components.OfType<ParticleSystem>()).ToList())
+            {
+                ps.Simulate(dt);
+                if (!ps.collisionEnabled)
+                    continue;
+                foreach (Collider2D c in Colliders().Where(c => ps.live.Any(p => c.Touches(p.position, 0f))))
+                    Engine.SendAll(c.gameObject, "OnParticleCollision", ps.gameObject);
+            }
+        }
+    }
+
+    public class ParticleSystem : Component
+    {
+        const float emissionRate = 60f;
+
+        public struct Particle
+        {
+            public Vector3 position;
+            public Color startColor;
+            internal float remainingLifetime;
+        }
+
+        public struct MinMaxCurve
+        {
+            public float constant;
+            public static implicit operator MinMaxCurve(float constant) => new MinMaxCurve { constant = constant };
+        }
+
+        public struct MainModule
+        {
+            internal ParticleSystem ps;
+            public MinMaxCurve startLifetime { get => ps.startLifetime; set => ps.startLifetime = value; }
+            public MinMaxCurve startSpeed { get => ps.startSpeed; set => ps.startSpeed = value; }
+            public MinMaxCurve startSize { get => ps.startSize; set => ps.startSize = value; }
+        }
+
+        public struct CollisionModule
+        {
+            internal ParticleSystem ps;
+            public bool enabled { get => ps.collisionEnabled; set => ps.collisionEnabled = value; }
+        }
+
+        internal MinMaxCurve startLifetime = 5f, startSpeed = 5f, startSize = 1f;
+        internal bool collisionEnabled;
+        internal List<Particle> live = new List<Particle>();
+        bool playing;
+        float toEmit;
+
+        public MainModule main => new MainModule { ps = this };
+        public CollisionModule collision => new CollisionModule { ps = this };
+        public bool isPlaying => playing;
+        public void Play() => playing = true;
+        public void Stop() => playing = false;
+
+        public int GetParticles(Particle[] particles)
+        {
+            int count = Math.Min(live.Count, particles.Length);
+            live.CopyTo(0, particles, 0, count);
+            return count;
+        }
+
+        public void SetParticles(Particle[] particles, int size) => live = particles.Take(size).ToList();
+
+        // While playing it emits particles at its position; each lives startLifetime seconds
+        internal void Simulate(float dt)
+        {
+            live = live.Select(p => { p.remainingLifetime -= dt; return p; }).Where(p => p.remainingLifetime > 0).ToList();
+            if (!playing)
+                return;
+            for (toEmit += emissionRate * dt; toEmit >= 1f; toEmit--)
+                live.Add(new Particle { position = transform.position, startColor = Color.white, remainingLifetime = startLifetime.constant });
+        }
+    }
+}
