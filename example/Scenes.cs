@@ -80,8 +80,9 @@ public static class Scenes
         Transform prefabs = Obj("Prefabs", active: false).transform;
         GameObject particles = Particles("Explosion", prefabs);
 
-        GameObject player1 = Ball("Player1", 9, -3f);
+        // Blue first: RepulsionBehaviour finds the balls by tag and takes the first as the blue ball
         GameObject player2 = Ball("Player2", 10, 3f);
+        GameObject player1 = Ball("Player1", 9, -3f);
         player1.AddComponent<ParticleSystem>();
         player1.AddComponent<ParticleSystemRenderer>();
 
