@@ -5,7 +5,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
-using System.Runtime.ExceptionServices;
 
 namespace UnityEngine
 {
@@ -146,6 +145,7 @@ namespace UnityEngine
             return methods[(type, name)] = found;
         }
 
+        // As in Unity, a script's exception is logged and the frame goes on
         static object Call(MethodInfo m, object target, object arg)
         {
             try
@@ -154,8 +154,8 @@ namespace UnityEngine
             }
             catch (TargetInvocationException e)
             {
-                ExceptionDispatchInfo.Capture(e.InnerException).Throw();
-                throw;
+                Console.Error.WriteLine(e.InnerException);
+                return null;
             }
         }
 
@@ -210,8 +210,16 @@ namespace UnityEngine
         // Runs a coroutine to its next yield; false when it has ended
         static bool Advance(Coroutine c)
         {
-            if (!c.routine.MoveNext())
+            try
+            {
+                if (!c.routine.MoveNext())
+                    return false;
+            }
+            catch (Exception e)
+            {
+                Console.Error.WriteLine(e);
                 return false;
+            }
             c.resumeFrame = frame + 1;
             c.resumeTime = c.routine.Current is WaitForSeconds w ? now + w.seconds : 0;
             return true;
