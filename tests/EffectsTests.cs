@@ -52,6 +52,10 @@ public class EffectsTests
         Assert.NotEqual(new Vector3(0f, 0f, -10f), camera.position);
         Play.Run("18");
         Assert.Equal(new Vector3(0f, 0f, -10f), camera.position);
+        ScreenShake.instance.Shake(1f);
+        ScreenShake.instance.Shake(0.1f);
+        Play.Run("30");
+        Assert.NotEqual(new Vector3(0f, 0f, -10f), camera.position);
     }
 
     [Fact]

@@ -5,9 +5,6 @@ using Xunit;
 
 public class EnemyTests
 {
-    static GameObject Ball1 => PlayerController.instance.player[0];
-    static GameObject Ball2 => PlayerController.instance.player[1];
-
     // The first enemy of the first wave, put at a place in the arena
     static T Spawn<T>(string kind, float x, float y)
     {
@@ -83,13 +80,24 @@ public class EnemyTests
     }
 
     [Fact]
+    public void AChaseEnemyBelowHalfHealthDoesNotBlast()
+    {
+        ChaseEnemy chase = Spawn<ChaseEnemy>("ChaseEnemy", -3f, 4f);
+        chase.healthCircle.fillAmount = 0.4f;
+        Play.Run("200");
+        Assert.Equal(0.8f, GameUIManager.player0Health, 4);
+        Assert.False(chase.explosionRadiusObj.activeSelf);
+        Assert.Equal(0.4f, chase.healthCircle.fillAmount);
+    }
+
+    [Fact]
     public void ADodgeEnemyDriftsThenDodgesAwayFromANearBall()
     {
         EnemyDodgeBehaviour dodge = Spawn<EnemyDodgeBehaviour>("DodgeEnemy", 0f, 8f);
         Play.Run("2");
         Rigidbody2D body = dodge.GetComponent<Rigidbody2D>();
         Assert.Equal(dodge.vel.normalized * dodge.enemySpeed, (Vector3)body.velocity);
-        dodge.transform.position = Ball1.transform.position + new Vector3(2f, 0f);
+        dodge.transform.position = Play.Ball1.transform.position + new Vector3(2f, 0f);
         Play.Run("1");
         Assert.InRange(body.velocity.x, dodge.enemySpeed * 0.99f, dodge.enemySpeed);
     }
@@ -102,7 +110,7 @@ public class EnemyTests
         Play.Run("30");
         Assert.True(line.enabled);
         Assert.Equal(0.3f, line.startColor.a);
-        Assert.InRange((laser.transform.position - Ball1.transform.position).magnitude, 4.8f, 5.01f);
+        Assert.InRange((laser.transform.position - Play.Ball1.transform.position).magnitude, 4.8f, 5.01f);
         Assert.Equal(1f, GameUIManager.player0Health);
         Play.Run("60");
         Assert.Equal(1f, line.startColor.a);
@@ -135,7 +143,7 @@ public class EnemyTests
         Play.Run("130");
         GameObject shot = Object.FindObjectsOfType<GameObject>().First(g => g.name == "Projectile(Clone)");
         Vector2 velocity = shot.GetComponent<Rigidbody2D>().velocity;
-        Assert.True(Vector2.Dot(velocity.normalized, ((Vector2)(Ball1.transform.position - shot.transform.position)).normalized) > 0.9f);
+        Assert.True(Vector2.Dot(velocity.normalized, ((Vector2)(Play.Ball1.transform.position - shot.transform.position)).normalized) > 0.9f);
     }
 
     [Fact]
@@ -174,5 +182,18 @@ public class EnemyTests
         Assert.Empty(LevelManager.instance.currentWaveEnemies);
         Play.Run("300");
         Assert.True(first == null && second == null);
+    }
+
+    [Fact]
+    public void TheLastLargeSnakeTakesTheBossAwayOnceItHasCrossedTheArena()
+    {
+        LargeBossBehaviour boss = Spawn<LargeBossBehaviour>("LargeBoss");
+        boss.maxParts = 1;
+        for (int i = 0; i < 100 && boss; i++)
+            Play.Run("60");
+        Assert.True(boss == null);
+        Assert.Equal(2, boss.bodyParts.Count);
+        Assert.True(boss.bodyParts[1].GetComponent<LargeSnakeBehaviour>().isLast);
+        Assert.Empty(LevelManager.instance.currentWaveEnemies);
     }
 }

@@ -45,6 +45,8 @@ static class Play
         return screen.Substring(screen.LastIndexOf("== "));
     }
 
+    public static GameObject Ball1 => PlayerController.instance.player[0];
+    public static GameObject Ball2 => PlayerController.instance.player[1];
     public static GameObject Obj(string name) => GameObject.Find(name);
     public static T Get<T>(string name) => GameObject.Find(name).GetComponent<T>();
     public static GameObject Enemy(int i = 0) => LevelManager.instance.currentWaveEnemies[i];

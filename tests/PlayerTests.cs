@@ -4,19 +4,16 @@ using Xunit;
 
 public class PlayerTests
 {
-    static GameObject Ball1 => PlayerController.instance.player[0];
-    static GameObject Ball2 => PlayerController.instance.player[1];
-
     [Fact]
     public void SticksMoveTheBallsInsideTheArenaFacingTheStick()
     {
         Play.Game();
         Play.Run("31 HorizontalJoyLeft=1 VerticalJoyRight=-1");
-        Assert.Equal(-3f + 5f * 30 / 60, Ball1.transform.position.x, 2);
-        Assert.Equal(-5f * 30 / 60, Ball2.transform.position.y, 2);
-        Assert.Equal(270f, Ball1.transform.eulerAngles.z, 1);
+        Assert.Equal(-3f + 5f * 30 / 60, Play.Ball1.transform.position.x, 2);
+        Assert.Equal(-5f * 30 / 60, Play.Ball2.transform.position.y, 2);
+        Assert.Equal(270f, Play.Ball1.transform.eulerAngles.z, 1);
         Play.Run("600 HorizontalJoyLeft=1");
-        Assert.InRange(Ball1.transform.position.x, 17f, 17.78f - 0.5f);
+        Assert.InRange(Play.Ball1.transform.position.x, 17f, 17.78f - 0.5f);
     }
 
     [Fact]
@@ -24,15 +21,15 @@ public class PlayerTests
     {
         Play.Game();
         Play.Run("1 RightTrigger=1;2 HorizontalJoyLeft=1");
-        float x = Ball1.transform.position.x;
+        float x = Play.Ball1.transform.position.x;
         Play.Run("30 HorizontalJoyLeft=1");
-        Assert.Equal(x + 3f * 30 / 60, Ball1.transform.position.x, 2);
+        Assert.Equal(x + 3f * 30 / 60, Play.Ball1.transform.position.x, 2);
         PowerUpManager.instance.currentPowerUp = 2;
         PowerUpManager.instance.powerUse = true;
         Play.Run("1 RightTrigger=1;2 HorizontalJoyLeft=1");
-        x = Ball1.transform.position.x;
+        x = Play.Ball1.transform.position.x;
         Play.Run("30 HorizontalJoyLeft=1");
-        Assert.Equal(x + 5f * 1.5f * 30 / 60, Ball1.transform.position.x, 2);
+        Assert.Equal(x + 5f * 1.5f * 30 / 60, Play.Ball1.transform.position.x, 2);
         Assert.NotNull(Play.Obj("Shield1"));
     }
 
@@ -40,7 +37,7 @@ public class PlayerTests
     public void RightTriggerLinksTheBallsWithALineWhoseDamageFallsWithDistance()
     {
         Play.Game();
-        ParticleSystem line = Ball1.GetComponent<ParticleSystem>();
+        ParticleSystem line = Play.Ball1.GetComponent<ParticleSystem>();
         ParticleSystem ready = Play.Get<ParticleSystem>("Ready1");
         Play.Run("1");
         Assert.True(ready.isPlaying);
@@ -62,7 +59,7 @@ public class PlayerTests
         Assert.True(PlayerController.instance.formLine);
         Play.Run("20 HorizontalJoyLeft=-1 HorizontalJoyRight=1");
         Assert.False(PlayerController.instance.formLine);
-        Assert.False(Ball1.GetComponent<ParticleSystem>().isPlaying);
+        Assert.False(Play.Ball1.GetComponent<ParticleSystem>().isPlaying);
         Assert.False(Play.Get<ParticleSystem>("Ready1").isPlaying);
     }
 
@@ -75,7 +72,7 @@ public class PlayerTests
         Play.Run("1 RightTrigger=1;5");
         Assert.Equal(0.5f * (1 - 6f / 10) * 2f, PlayerController.instance.lineDamage, 4);
         ParticleSystem.Particle[] particles = new ParticleSystem.Particle[100];
-        Assert.True(Ball1.GetComponent<ParticleSystem>().GetParticles(particles) > 0);
+        Assert.True(Play.Ball1.GetComponent<ParticleSystem>().GetParticles(particles) > 0);
         Assert.Equal(Color.magenta, particles[0].startColor);
     }
 
@@ -86,13 +83,13 @@ public class PlayerTests
         Play.Run("1");
         GameUIManager.player0Health = 0;
         Assert.Contains("SpecialText: Orange is down!", Play.Last("2"));
-        Assert.False(Ball1.activeSelf);
+        Assert.False(Play.Ball1.activeSelf);
         Assert.True(Play.Obj("Player1Explode").activeSelf);
         Assert.True(PlayerController.instance.playerDead);
         Play.Run("60 HorizontalJoyRight=-1");
-        Assert.False(Ball1.activeSelf);
+        Assert.False(Play.Ball1.activeSelf);
         Play.Run("60");
-        Assert.True(Ball1.activeSelf);
+        Assert.True(Play.Ball1.activeSelf);
         Assert.False(PlayerController.instance.playerDead);
         Assert.Equal(1, GameUIManager.instance.ballDeath);
     }
@@ -102,9 +99,9 @@ public class PlayerTests
     {
         Play.Game();
         Play.Run("1");
-        Ball2.GetComponent<Rigidbody2D>().MovePosition(new Vector2(30f, 0f));
+        Play.Ball2.GetComponent<Rigidbody2D>().MovePosition(new Vector2(30f, 0f));
         Assert.Contains("SpecialText: Blue is down!", Play.Last("1"));
-        Assert.False(Ball2.activeSelf);
+        Assert.False(Play.Ball2.activeSelf);
     }
 
     [Fact]
@@ -126,7 +123,7 @@ public class PlayerTests
         Assert.Equal(1.5f, (float)sent.data["Time Lapsed"], 1);
         Play.Run("1 A;1");
         Assert.Equal(0f, GameUIManager.instance.currentScore);
-        Assert.True(Ball1.activeSelf);
+        Assert.True(Play.Ball1.activeSelf);
     }
 
     [Fact]
@@ -142,7 +139,7 @@ public class PlayerTests
         screen = Play.Last("1");
         Assert.Contains("Player1HealthBar: fill 0.50", screen);
         Assert.Contains("Score: Score: 20", screen);
-        Assert.Equal(Ball1.transform.position + new Vector3(0, 1, 0), Play.Obj("Player1Health").transform.position);
+        Assert.Equal(Play.Ball1.transform.position + new Vector3(0, 1, 0), Play.Obj("Player1Health").transform.position);
         Assert.InRange(Play.Get<Text>("Level").color.a, 0.4f, 0.6f);
         Play.Run("60");
         Assert.True(Play.Get<Text>("Level").color.a <= 0);

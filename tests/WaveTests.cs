@@ -5,8 +5,6 @@ using Xunit;
 
 public class WaveTests
 {
-    static GameObject Ball1 => PlayerController.instance.player[0];
-
     [Fact]
     public void WavesComeFromOutsideTheArenaAndTheLastWaveOfALevelStartsTheNext()
     {
@@ -45,10 +43,10 @@ public class WaveTests
         Play.Game();
         Play.Run("1");
         GameObject damage = PowerUpManager.instance.powerUps[0];
-        Object.Instantiate(damage, Ball1.transform.position, Quaternion.identity);
+        Object.Instantiate(damage, Play.Ball1.transform.position, Quaternion.identity);
         Assert.Contains("PowerUpToolTip: DAMAGE UP!", Play.Last("1"));
         Assert.True(PowerUpManager.instance.powerUse);
-        GameObject speed = Object.Instantiate(PowerUpManager.instance.powerUps[1], Ball1.transform.position + Vector3.up, Quaternion.identity);
+        GameObject speed = Object.Instantiate(PowerUpManager.instance.powerUps[1], Play.Ball1.transform.position + Vector3.up, Quaternion.identity);
         Assert.Contains("PowerUpTime: fill 0.50", Play.Last("300"));
         Assert.Equal(1, PowerUpManager.instance.currentPowerUp);
         Assert.True(speed);
@@ -62,9 +60,10 @@ public class WaveTests
     public void ChargesFillTheBarAndTheBombClearsTheWave()
     {
         Play.Game(enemies: 3);
-        Play.Run("1");
+        Play.Run("1;1 LeftTrigger=1");
+        Assert.Equal(3, LevelManager.instance.currentWaveEnemies.Count);
         for (int i = 0; i < 10; i++)
-            Object.Instantiate(Play.Enemy().GetComponent<BaseEnemy>().chargePrefab, Ball1.transform.position, Quaternion.identity);
+            Object.Instantiate(Play.Enemy().GetComponent<BaseEnemy>().chargePrefab, Play.Ball1.transform.position, Quaternion.identity);
         Assert.Contains("SpecialText: Bomb Ready!", Play.Last("1"));
         GameObject[] wave = LevelManager.instance.currentWaveEnemies.ToArray();
         Play.Run("1 LeftTrigger=1");
@@ -93,7 +92,7 @@ public class WaveTests
         Play.Game(enemies: 1, kind: "DodgeEnemy");
         Play.Run("1");
         GameObject enemy = Play.Enemy();
-        enemy.transform.position = Ball1.transform.position + new Vector3(0f, 2f);
+        enemy.transform.position = Play.Ball1.transform.position + new Vector3(0f, 2f);
         Play.Run("1");
         enemy.GetComponent<Rigidbody2D>().velocity = Vector2.zero;
         Play.Run("1 Fire1=1");
