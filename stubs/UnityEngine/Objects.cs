@@ -42,7 +42,6 @@ namespace UnityEngine
         public int layer;
         public bool activeSelf { get; internal set; } = true;
         public Transform transform { get; }
-        public GameObject gameObject => this;
 
         public GameObject(string name = "GameObject")
         {
@@ -90,7 +89,7 @@ namespace UnityEngine
         public GameObject gameObject { get => owner; internal set => owner = value; }
         public Transform transform => owner.transform;
         public override string name { get => owner.name; set => owner.name = value; }
-        public string tag { get => owner.tag; set => owner.tag = value; }
+        public string tag => owner.tag;
         public T GetComponent<T>() => owner.GetComponent<T>();
         public T GetComponentInParent<T>() => owner.GetComponentInParent<T>();
         public T GetComponentInChildren<T>() => owner.GetComponentInChildren<T>();
@@ -117,7 +116,7 @@ namespace UnityEngine
             }
         }
 
-        public Transform parent { get => parentTransform; set => SetParent(value); }
+        public Transform parent => parentTransform;
 
         public void SetParent(Transform newParent)
         {
