@@ -8,6 +8,8 @@ using UnityEngine.UI;
 
 public static class Scenes
 {
+    const int projectileLayer = 11, wallLayer = 13;
+
     public static void Register()
     {
         EngineHost.Register("Splash", Splash);
@@ -162,6 +164,17 @@ public static class Scenes
         barrier.AddComponent<HealingBarrierBehaviour>();
         Diamonds(prefabs);
 
+        // Walls just outside the camera's view; as the layer collision matrix says, they stop only the enemies
+        Vector3 min = UnityEngine.Camera.main.ViewportToWorldPoint(Vector3.zero), max = UnityEngine.Camera.main.ViewportToWorldPoint(Vector3.one);
+        const float thickness = 10f;
+        Wall(new Vector3(min.x - thickness / 2f, 0f), new Vector3(thickness, max.y - min.y + 2f * thickness));
+        Wall(new Vector3(max.x + thickness / 2f, 0f), new Vector3(thickness, max.y - min.y + 2f * thickness));
+        Wall(new Vector3(0f, min.y - thickness / 2f), new Vector3(max.x - min.x, thickness));
+        Wall(new Vector3(0f, max.y + thickness / 2f), new Vector3(max.x - min.x, thickness));
+        foreach (int layer in new[] { 9, 10, 14, 15, projectileLayer })
+            Physics2D.IgnoreLayerCollision(wallLayer, layer);
+        Physics2D.IgnoreLayerCollision(projectileLayer, 8);
+
         // The prefabs: pickups, then the enemy kinds, easiest first
         GameObject charge = Pickup<ChargeDestroy>("Charge", prefabs);
         powerUps.powerUps = new[] { Pickup<PowerUpDestroy>("DamagePowerUp", prefabs), Pickup<PowerUpDestroy>("SpeedPowerUp", prefabs) };
@@ -191,18 +204,13 @@ public static class Scenes
         move.timeToMove = 2f;
         move.minX = move.minY = -1f;
         move.maxX = move.maxY = 1f;
-        shooting.proj = Obj("Projectile", prefabs, layer: 8);
-        shooting.proj.AddComponent<Rigidbody2D>();
-        shooting.proj.AddComponent<SpriteRenderer>();
+        shooting.proj = Enemy<BaseEnemy>("Projectile", prefabs, particles, charge, layer: projectileLayer).gameObject;
         shooting.proj.AddComponent<ProjectileBehaviour>().projSpeed = 600f;
 
         LaserEnemyBehaviour laser = Enemy<LaserEnemyBehaviour>("LaserEnemy", prefabs, particles, charge, false);
         laser.gameObject.AddComponent<PolygonCollider2D>();
         laser.gameObject.AddComponent<LineRenderer>();
         laser.laserHitLayer = (1 << 9) | (1 << 10);
-        laser.laserDuration = 2f;
-        laser.laserCooldown = 3f;
-        laser.laserDamage = 0.5f;
 
         Snake snake = MakeSnake<Snake>("Snake", prefabs, particles, charge);
 
@@ -299,8 +307,17 @@ public static class Scenes
         diamond.minSize = 0.4f;
         diamond.scaleSpeed = new Vector3(0.01f, 0.01f, 0f);
         diamond.rotateAmt = 5f;
-        spawn.rows = 6;
-        spawn.columns = 10;
+        // enough to cover the camera's view
+        spawn.rows = 24;
+        spawn.columns = 42;
+    }
+
+    static void Wall(Vector3 position, Vector3 size)
+    {
+        GameObject wall = Obj("Wall", layer: wallLayer);
+        wall.transform.position = position;
+        wall.transform.localScale = size;
+        wall.AddComponent<BoxCollider2D>();
     }
 
     static GameObject Ball(string name, int layer, float x)
@@ -319,6 +336,7 @@ public static class Scenes
         pickup.AddComponent<T>();
         pickup.AddComponent<CircleCollider2D>().isTrigger = true;
         pickup.AddComponent<AudioSource>();
+        pickup.AddComponent<SFXSoundLevel>();
         return pickup;
     }
 

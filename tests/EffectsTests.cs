@@ -12,13 +12,15 @@ public class EffectsTests
         Play.Game(enemies: 1, kind: "DodgeEnemy");
         Play.Run("1");
         SpriteRenderer[] diamonds = Object.FindObjectsOfType<SpriteRenderer>().Where(d => d.name == "Diamond(Clone)").ToArray();
-        Assert.Equal(60, diamonds.Length);
-        PlayerController.instance.player[0].GetComponent<Rigidbody2D>().MovePosition(diamonds[11].transform.position);
+        // the grid covers the whole screen: one lights up near its bottom-right corner
+        SpriteRenderer corner = diamonds.OrderBy(d => (d.transform.position - new Vector3(17f, -9.5f)).magnitude).First();
+        Assert.InRange((corner.transform.position - new Vector3(17f, -9.5f)).magnitude, 0f, 0.7f);
+        PlayerController.instance.player[0].GetComponent<Rigidbody2D>().MovePosition(corner.transform.position);
         Play.Enemy().transform.position = diamonds[9].transform.position;
         Play.Run("2");
-        Assert.Equal(orange, diamonds[11].color);
+        Assert.Equal(orange, corner.color);
         Assert.Equal(Color.green, diamonds[9].color);
-        Assert.Equal(new Vector3(0.6f, 0.6f, 1f), diamonds[11].transform.localScale);
+        Assert.Equal(new Vector3(0.6f, 0.6f, 1f), corner.transform.localScale);
         PowerUpManager.instance.currentPowerUp = 2;
         PowerUpManager.instance.powerUse = true;
         Play.Run("1");
@@ -59,14 +61,24 @@ public class EffectsTests
     }
 
     [Fact]
-    public void TheHealingBarrierGrowsToItsCircleAndPulsesWhileHealing()
+    public void TheHealingBarrierGrowsToItsCircleKeepsEnemiesOutAndPulsesWhileHealing()
     {
-        Play.Game();
+        Play.Game(enemies: 1, kind: "BouncingEnemy");
         CircleCollider2D barrier = Play.Get<CircleCollider2D>("HealingBarrier");
         Play.Run("60");
         Assert.InRange(barrier.radius, 0.9f, 1.1f);
         Play.Run("70");
         Assert.Equal(2f, barrier.radius);
+        Vector3 centre = barrier.transform.position;
+        Play.Enemy().transform.position = centre + new Vector3(0f, 4f);
+        Play.Enemy().GetComponent<Rigidbody2D>().velocity = new Vector2(0f, -5f);
+        Play.Ball1.GetComponent<Rigidbody2D>().MovePosition(centre);
+        for (int i = 0; i < 60; i++)
+        {
+            Play.Run("1");
+            Assert.True((Play.Enemy().transform.position - centre).magnitude > barrier.radius);
+        }
+        Assert.Equal(centre, Play.Ball1.transform.position);
         Play.Get<HealingBarrierBehaviour>("HealingBarrier").Grow(3f);
         Play.Run("200");
         Assert.InRange(barrier.radius, 0f, 2.5f);

@@ -91,7 +91,7 @@ public class EnemyTests
     }
 
     [Fact]
-    public void ADodgeEnemyDriftsThenDodgesAwayFromANearBall()
+    public void ADodgeEnemyDriftsThenDodgesAwayFromANearBallAndStaysInTheArena()
     {
         EnemyDodgeBehaviour dodge = Spawn<EnemyDodgeBehaviour>("DodgeEnemy", 0f, 8f);
         Play.Run("2");
@@ -100,6 +100,17 @@ public class EnemyTests
         dodge.transform.position = Play.Ball1.transform.position + new Vector3(2f, 0f);
         Play.Run("1");
         Assert.InRange(body.velocity.x, dodge.enemySpeed * 0.99f, dodge.enemySpeed);
+        InArena(dodge, 900);
+    }
+
+    // Once inside, an enemy bounces off the walls at the arena's edges and is never seen outside
+    static void InArena(BaseEnemy enemy, int frames)
+    {
+        for (int i = 0; i < frames; i++)
+        {
+            Play.Run("1");
+            Assert.True(enemy.CheckIfEnteredArena(enemy.transform.position));
+        }
     }
 
     [Fact]
@@ -116,7 +127,7 @@ public class EnemyTests
         Assert.Equal(1f, line.startColor.a);
         Assert.InRange(GameUIManager.player0Health, 0.7f, 0.99f);
         Assert.Equal(1f, GameUIManager.player1Health);
-        Play.Run("120");
+        Play.Run("300");
         Assert.False(line.enabled);
         float health = GameUIManager.player0Health;
         Play.Run("60");
@@ -124,17 +135,17 @@ public class EnemyTests
     }
 
     [Fact]
-    public void ABouncingEnemyFliesOffKeepingItsSpeedBetweenItsLimits()
+    public void ABouncingEnemyBouncesOffTheArenasWallsKeepingItsSpeedBetweenItsLimits()
     {
         BouncingEnemy bouncing = Spawn<BouncingEnemy>("BouncingEnemy", 0f, 8f);
         Rigidbody2D body = bouncing.GetComponent<Rigidbody2D>();
         body.velocity = new Vector2(0f, 40f);
-        Play.Run("120");
+        InArena(bouncing, 600);
         Assert.InRange(body.velocity.magnitude, bouncing.minSpeed, bouncing.maxSpeed);
     }
 
     [Fact]
-    public void AShootingEnemyWandersAndFiresAtTheNearestBall()
+    public void AShootingEnemyWandersAndFiresAtTheNearestBallAndTheLineCutsItTillItExplodes()
     {
         ShootingBehaviour shooter = Spawn<ShootingBehaviour>("ShootingEnemy", -3f, 6f);
         Play.Run("60");
@@ -144,6 +155,18 @@ public class EnemyTests
         GameObject shot = Object.FindObjectsOfType<GameObject>().First(g => g.name == "Projectile(Clone)");
         Vector2 velocity = shot.GetComponent<Rigidbody2D>().velocity;
         Assert.True(Vector2.Dot(velocity.normalized, ((Vector2)(Play.Ball1.transform.position - shot.transform.position)).normalized) > 0.9f);
+        Play.Run("60");
+        Assert.Equal(1f - shooter.damageToPlayer, Play.Get<Image>("Player1HealthBar").fillAmount, 4);
+        shooter.GetComponent<MoveBehaviour>().enabled = false;
+        shooter.transform.position = Vector3.zero;
+        Play.Run("1 RightTrigger=1;10");
+        float health = shooter.healthCircle.fillAmount;
+        Assert.True(health < 1f);
+        Play.Run("40");
+        Assert.True(shooter.healthCircle.fillAmount < health);
+        shooter.healthCircle.fillAmount = 0.01f;
+        Play.Run("40");
+        Assert.Equal(shooter.scoreIncrease, GameUIManager.instance.currentScore);
     }
 
     [Fact]

@@ -57,7 +57,9 @@ namespace UnityEngine
         internal static int frame;
         internal static double now;
 
-        internal static IEnumerable<GameObject> ActiveObjects() => objects.Where(g => g.activeInHierarchy).ToList();
+        // kept until an object or component is made, destroyed, activated or moved to another parent
+        internal static List<GameObject> active;
+        internal static List<GameObject> ActiveObjects() => active ??= objects.Where(g => g.activeInHierarchy).ToList();
 
         internal static void Frame()
         {
@@ -68,9 +70,9 @@ namespace UnityEngine
             {
                 if (!objects[i].activeInHierarchy)
                     continue;
-                foreach (Behaviour b in objects[i].components.OfType<Behaviour>().ToList())
+                for (int j = 0; j < objects[i].components.Count; j++)
                 {
-                    if (b.awake && !b.started && b.isActiveAndEnabled)
+                    if (objects[i].components[j] is Behaviour b && b.awake && !b.started && b.isActiveAndEnabled)
                     {
                         b.started = true;
                         Send(b, "Start");
@@ -111,8 +113,8 @@ namespace UnityEngine
         static void Each(string message)
         {
             foreach (GameObject g in ActiveObjects())
-                foreach (Behaviour b in g.components.OfType<Behaviour>().ToList())
-                    if (b.started && b.isActiveAndEnabled)
+                for (int i = 0; i < g.components.Count; i++)
+                    if (g.components[i] is Behaviour b && b.started && b.isActiveAndEnabled)
                         Send(b, message);
         }
 
@@ -122,6 +124,7 @@ namespace UnityEngine
             foreach (GameObject g in objects.Where(g => g.transform.parent == null).ToList())
                 DestroyNow(g);
             objects.Clear();
+            active = null;
             coroutines.Clear();
             invokes.Clear();
             destroys.Clear();
@@ -246,6 +249,7 @@ namespace UnityEngine
                     x.destroyed = true;
                     x.components.ForEach(c => c.destroyed = true);
                 }
+                active = null;
                 foreach (Behaviour b in tree.SelectMany(x => x.components).OfType<Behaviour>())
                     if (b.awake)
                         Send(b, "OnDestroy");
@@ -256,6 +260,7 @@ namespace UnityEngine
             {
                 c.destroyed = true;
                 c.gameObject.components.Remove(c);
+                active = null;
                 if (c is Behaviour b && b.awake)
                     Send(b, "OnDestroy");
             }

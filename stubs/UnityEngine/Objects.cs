@@ -50,6 +50,7 @@ namespace UnityEngine
             transform.gameObject = this;
             components.Add(transform);
             Engine.objects.Add(this);
+            Engine.active = null;
         }
 
         public bool activeInHierarchy => activeSelf && !destroyed && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
@@ -60,6 +61,7 @@ namespace UnityEngine
                 return;
             bool was = activeInHierarchy;
             activeSelf = value;
+            Engine.active = null;
             if (was != activeInHierarchy)
                 Engine.ActiveChanged(this, !was);
         }
@@ -69,6 +71,7 @@ namespace UnityEngine
             T c = new T();
             c.gameObject = this;
             components.Add(c);
+            Engine.active = null;
             if (c is Behaviour b && activeInHierarchy)
                 Engine.Wake(b);
             return c;
@@ -123,6 +126,7 @@ namespace UnityEngine
             parentTransform?.children.Remove(this);
             bool was = gameObject.activeInHierarchy;
             parentTransform = newParent;
+            Engine.active = null;
             newParent?.children.Add(this);
             if (was != gameObject.activeInHierarchy)
                 Engine.ActiveChanged(gameObject, !was);
@@ -178,6 +182,7 @@ namespace UnityEngine
                 if (isEnabled == value)
                     return;
                 isEnabled = value;
+                Engine.active = null;
                 if (awake && gameObject.activeInHierarchy)
                     Engine.Send(this, value ? "OnEnable" : "OnDisable");
             }

@@ -1,4 +1,5 @@
-// Stand-in for the Unity engine: plain 2D physics (circle shapes, no solver), contacts and particles.
+// Stand-in for the Unity engine: plain 2D physics (circles and boxes; a moving body is only pushed out of
+// a still solid collider and bounces off it), contacts and particles.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -22,9 +23,23 @@ namespace UnityEngine
     public class Collider2D : Behaviour
     {
         public bool isTrigger;
+
         // a circle at the object's position
         internal virtual float Radius => Mathf.Max(transform.localScale.x, transform.localScale.y) / 2f;
-        internal bool Touches(Vector2 point, float radius) => (point - (Vector2)transform.position).magnitude < Radius + radius;
+        // how far a point is from the shape's edge, less than 0 inside
+        internal virtual float Distance(Vector2 point) => (point - (Vector2)transform.position).magnitude - Radius;
+        internal bool Touches(Vector2 point, float radius) => Distance(point) < radius;
+    }
+
+    // an axis-aligned box of the object's scale
+    public class BoxCollider2D : Collider2D
+    {
+        internal override float Distance(Vector2 point)
+        {
+            float dx = Math.Abs(point.x - transform.position.x) - transform.localScale.x / 2f;
+            float dy = Math.Abs(point.y - transform.position.y) - transform.localScale.y / 2f;
+            return new Vector2(Mathf.Max(dx, 0f), Mathf.Max(dy, 0f)).magnitude + Mathf.Min(Mathf.Max(dx, dy), 0f);
+        }
     }
 
     public class CircleCollider2D : Collider2D
@@ -54,6 +69,9 @@ namespace UnityEngine
     {
         internal static readonly HashSet<(int, int)> ignored = new HashSet<(int, int)>();
         internal static readonly HashSet<(Collider2D, Collider2D)> touching = new HashSet<(Collider2D, Collider2D)>();
+        // the enabled colliders, kept while the engine's list of active objects is
+        static List<GameObject> seen;
+        static List<Collider2D> enabled;
 
         public static void IgnoreLayerCollision(int layer1, int layer2)
         {
@@ -61,20 +79,51 @@ namespace UnityEngine
             ignored.Add((layer2, layer1));
         }
 
-        static List<Collider2D> Colliders(int layerMask = -1) => Engine.ActiveObjects()
-            .Where(g => (layerMask & (1 << g.layer)) != 0)
-            .SelectMany(g => g.components.OfType<Collider2D>()).Where(c => c.enabled).ToList();
+        static IEnumerable<Collider2D> Colliders(int layerMask = -1)
+        {
+            if (seen != Engine.ActiveObjects())
+            {
+                seen = Engine.ActiveObjects();
+                enabled = seen.SelectMany(g => g.components.OfType<Collider2D>()).Where(c => c.enabled).ToList();
+            }
+            foreach (Collider2D c in enabled)
+                if ((layerMask & (1 << c.gameObject.layer)) != 0)
+                    yield return c;
+        }
+
+        static bool Overlap(Collider2D a, Collider2D b) =>
+            b is BoxCollider2D ? b.Touches(a.transform.position, a.Radius) : a.Touches(b.transform.position, b.Radius);
+
+        // A solid collider of a body that moves by its velocity is pushed out of a solid collider with no moving
+        // body, and its velocity into it is reflected
+        static void PushOut(Collider2D a, Collider2D b)
+        {
+            Rigidbody2D body = a.GetComponent<Rigidbody2D>(), other = b.GetComponent<Rigidbody2D>();
+            if (a.isTrigger || b.isTrigger || body == null || body.bodyType != RigidbodyType2D.Dynamic
+                || (other != null && other.bodyType != RigidbodyType2D.Static))
+                return;
+            Vector2 p = a.transform.position;
+            const float e = 0.01f;
+            Vector2 n = new Vector2(b.Distance(p + new Vector2(e, 0f)) - b.Distance(p - new Vector2(e, 0f)),
+                b.Distance(p + new Vector2(0f, e)) - b.Distance(p - new Vector2(0f, e))).normalized;
+            a.transform.position += (Vector3)(n * (a.Radius - b.Distance(p)));
+            if (Vector2.Dot(body.velocity, n) < 0f)
+                body.velocity -= 2f * Vector2.Dot(body.velocity, n) * n;
+        }
 
         public static Collider2D[] OverlapCircleAll(Vector2 point, float radius, int layerMask) =>
             Colliders(layerMask).Where(c => c.Touches(point, radius)).ToArray();
 
         // Only casts of distance 0 are made: the nearest collider that overlaps the circle
-        public static RaycastHit2D CircleCast(Vector2 origin, float radius, Vector2 direction, float distance, int layerMask) =>
-            new RaycastHit2D
-            {
-                collider = OverlapCircleAll(origin, radius, layerMask)
-                    .OrderBy(c => ((Vector2)c.transform.position - origin).magnitude).FirstOrDefault()
-            };
+        public static RaycastHit2D CircleCast(Vector2 origin, float radius, Vector2 direction, float distance, int layerMask)
+        {
+            Collider2D nearest = null;
+            foreach (Collider2D c in Colliders(layerMask))
+                if (c.Touches(origin, radius) && (nearest == null
+                    || ((Vector2)c.transform.position - origin).magnitude < ((Vector2)nearest.transform.position - origin).magnitude))
+                    nearest = c;
+            return new RaycastHit2D { collider = nearest };
+        }
 
         public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance, int layerMask)
         {
@@ -112,7 +161,7 @@ namespace UnityEngine
                 body.moveTo = null;
             }
 
-            List<Collider2D> colliders = Colliders();
+            List<Collider2D> colliders = Colliders().ToList();
             List<(Collider2D, Collider2D)> began = new List<(Collider2D, Collider2D)>();
             HashSet<(Collider2D, Collider2D)> now = new HashSet<(Collider2D, Collider2D)>();
             for (int i = 0; i < colliders.Count; i++)
@@ -121,8 +170,10 @@ namespace UnityEngine
                 {
                     Collider2D a = colliders[i], b = colliders[j];
                     if (a.gameObject == b.gameObject || ignored.Contains((a.gameObject.layer, b.gameObject.layer))
-                        || !a.Touches(b.transform.position, b.Radius))
+                        || !Overlap(a, b))
                         continue;
+                    PushOut(a, b);
+                    PushOut(b, a);
                     now.Add((a, b));
                     if (!touching.Contains((a, b)))
                         began.Add((a, b));

@@ -31,6 +31,7 @@ public class ShootingBehaviour : BaseEnemy {
 
         //Track the player
         Tracking();
+        CheckDamage();
 
         //Time until enemy shoots projectiles
         timeSinceShoot += Time.deltaTime;
