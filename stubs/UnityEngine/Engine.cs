@@ -57,7 +57,8 @@ namespace UnityEngine
         internal static int frame;
         internal static double now;
 
-        // kept until an object or component is made, destroyed, activated or moved to another parent
+        // kept until an object or component is made, destroyed, activated, enabled or moved to another parent
+        // (the physics keeps its enabled colliders while this list stands)
         internal static List<GameObject> active;
         internal static List<GameObject> ActiveObjects() => active ??= objects.Where(g => g.activeInHierarchy).ToList();
 

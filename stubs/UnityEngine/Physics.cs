@@ -118,10 +118,16 @@ namespace UnityEngine
         public static RaycastHit2D CircleCast(Vector2 origin, float radius, Vector2 direction, float distance, int layerMask)
         {
             Collider2D nearest = null;
+            float nearestAt = float.MaxValue;
             foreach (Collider2D c in Colliders(layerMask))
-                if (c.Touches(origin, radius) && (nearest == null
-                    || ((Vector2)c.transform.position - origin).magnitude < ((Vector2)nearest.transform.position - origin).magnitude))
+            {
+                float at = ((Vector2)c.transform.position - origin).magnitude;
+                if (c.Touches(origin, radius) && at < nearestAt)
+                {
                     nearest = c;
+                    nearestAt = at;
+                }
+            }
             return new RaycastHit2D { collider = nearest };
         }
 
