@@ -205,7 +205,7 @@ public static class Scenes
         move.minX = move.minY = -1f;
         move.maxX = move.maxY = 1f;
         shooting.proj = Enemy<BaseEnemy>("Projectile", prefabs, particles, charge, layer: projectileLayer).gameObject;
-        shooting.proj.AddComponent<ProjectileBehaviour>().projSpeed = 600f;
+        shooting.proj.AddComponent<ProjectileBehaviour>().projSpeed = 10f;
 
         LaserEnemyBehaviour laser = Enemy<LaserEnemyBehaviour>("LaserEnemy", prefabs, particles, charge, false);
         laser.gameObject.AddComponent<PolygonCollider2D>();

@@ -154,6 +154,7 @@ public class EnemyTests
         Play.Run("130");
         GameObject shot = Object.FindObjectsOfType<GameObject>().First(g => g.name == "Projectile(Clone)");
         Vector2 velocity = shot.GetComponent<Rigidbody2D>().velocity;
+        Assert.Equal(shot.GetComponent<ProjectileBehaviour>().projSpeed, velocity.magnitude, 3);
         Assert.True(Vector2.Dot(velocity.normalized, ((Vector2)(Play.Ball1.transform.position - shot.transform.position)).normalized) > 0.9f);
         Play.Run("60");
         Assert.Equal(1f - shooter.damageToPlayer, Play.Get<Image>("Player1HealthBar").fillAmount, 4);

@@ -14,6 +14,7 @@ public class PlayerTests
         Assert.Equal(270f, Play.Ball1.transform.eulerAngles.z, 1);
         Play.Run("600 HorizontalJoyLeft=1");
         Assert.InRange(Play.Ball1.transform.position.x, 17f, 17.78f - 0.5f);
+        Assert.Equal(180f, Play.Ball2.transform.eulerAngles.z, 1);
     }
 
     [Fact]

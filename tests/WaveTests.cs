@@ -66,7 +66,9 @@ public class WaveTests
             Object.Instantiate(Play.Enemy().GetComponent<BaseEnemy>().chargePrefab, Play.Ball1.transform.position, Quaternion.identity);
         Assert.Contains("SpecialText: Bomb Ready!", Play.Last("1"));
         GameObject[] wave = LevelManager.instance.currentWaveEnemies.ToArray();
+        Vector3[] at = wave.Select(e => e.transform.position).ToArray();
         Play.Run("1 LeftTrigger=1");
+        Assert.All(at, p => Assert.Contains(Object.FindObjectsOfType<GameObject>(), g => g.name == "Explosion(Clone)" && Vector3.Distance(g.transform.position, p) < 1f));
         Assert.Empty(LevelManager.instance.currentWaveEnemies);
         Assert.Equal(1, GameUIManager.instance.bombUsed);
         Assert.Equal(0f, GameUIManager.instance.specialChargeBar.fillAmount);

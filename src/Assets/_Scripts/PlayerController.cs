@@ -115,6 +115,8 @@ public class PlayerController : MonoBehaviour
                     {
                         PlaySoundEffects soundPlayer = enemyExploded.GetComponent<PlaySoundEffects>();
                         soundPlayer.PlaySound(2);
+                        GameObject particlesE = Instantiate(enemyExplodeParticles, enemyExploded.transform.position, Quaternion.identity);
+                        Destroy(particlesE, explodeTime);
                         if (enemyExploded.name.Contains("Large"))
                         {
                             LargeBossBehaviour largeScript = enemyExploded.GetComponent<LargeBossBehaviour>();
@@ -130,8 +132,6 @@ public class PlayerController : MonoBehaviour
                             enemyExploded.transform.position = new Vector3(1000f, 1000f, 1000f);
                             Destroy(enemyExploded, 1f);
                         }
-                        GameObject particlesE = Instantiate(enemyExplodeParticles, enemyExploded.transform.position, Quaternion.identity);
-                        Destroy(particlesE, explodeTime);
                     }
                 }
                 LevelManager.instance.currentWaveEnemies.Clear();
@@ -297,8 +297,7 @@ public class PlayerController : MonoBehaviour
         pointRight = Mathf.Atan2(Input.GetAxisRaw("HorizontalJoyRight"), Input.GetAxisRaw("VerticalJoyRight"));
         if (input.magnitude != 0)
         {
-            player[0].transform.rotation = Quaternion.Euler(0, 0, -pointLeft * Mathf.Rad2Deg);
-            player[1].transform.rotation = Quaternion.Euler(0, 0, -pointRight * Mathf.Rad2Deg);
+            obj.transform.rotation = Quaternion.Euler(0, 0, -(obj == player[0] ? pointLeft : pointRight) * Mathf.Rad2Deg);
         }
     }
     private void PlayerDeath()

@@ -13,6 +13,6 @@ public class ProjectileBehaviour : MonoBehaviour {
     //Move towards 'dir'
     public void Move(Vector3 dir)
     {
-        rb2d.velocity = dir * Time.deltaTime * projSpeed;
+        rb2d.velocity = dir * projSpeed;
     }
 }
