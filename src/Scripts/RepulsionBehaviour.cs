@@ -67,7 +67,7 @@ public class RepulsionBehaviour : MonoBehaviour
     void PulseCheck()
     {
         timeTillPulse += Time.deltaTime;
-        if (timeTillPulse > pulseCooldown && Input.GetAxisRaw("Fire1") > 0 && timeTillPulse > pulseCooldown)
+        if (timeTillPulse > pulseCooldown && Input.GetAxisRaw("Fire1") > 0)
         {
             PlayerController.instance.sfxController.PlaySound(PlaySoundEffects.Sounds.Repulsion); 
             PulseParticle();
@@ -85,7 +85,7 @@ public class RepulsionBehaviour : MonoBehaviour
             timeTillPulse = 0;
         }
         pulseBar.value = timeTillPulse / pulseCooldown;
-        pulseReadyText.enabled = (pulseBar.value >= 1 ? true : false);
+        pulseReadyText.enabled = pulseBar.value >= 1;
     }
     
     /// <summary>

@@ -213,8 +213,7 @@ public class BaseEnemy : MonoBehaviour
             }
           
             Vector3 positionOfPlayer = selectedPlayer.transform.position;
-            Vector3 deltaVector = positionOfPlayer - transform.position;
-            shortestVectorToPlayer = deltaVector;
+            shortestVectorToPlayer = positionOfPlayer - transform.position;
         }
 
     }

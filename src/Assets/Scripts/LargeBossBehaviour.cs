@@ -70,7 +70,7 @@ public class LargeBossBehaviour : BaseEnemy
 
         Vector3 dirToTravel = (selectedPlayer.transform.position - spawnPos).normalized;
 
-        Transform newBody = Instantiate(bodyPrefab) as Transform;
+        Transform newBody = Instantiate(bodyPrefab);
         LargeSnakeBehaviour body = newBody.GetComponent<LargeSnakeBehaviour>();
         // Get head of current body part
         // current body is the body that will be spawned in this frame of spawn

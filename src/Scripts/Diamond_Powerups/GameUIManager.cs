@@ -380,8 +380,8 @@ public class GameUIManager : MonoBehaviour {
         if (currSelect == null || !currSelect.activeInHierarchy)
         {
             //Reset first selection
-            GameObject inactive = GameObject.FindGameObjectWithTag("firstButton");
-            eSystem.SetSelectedGameObject(inactive);
+            GameObject firstButton = GameObject.FindGameObjectWithTag("firstButton");
+            eSystem.SetSelectedGameObject(firstButton);
         }
     }
 }

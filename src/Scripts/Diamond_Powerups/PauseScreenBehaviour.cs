@@ -50,8 +50,8 @@ public class PauseScreenBehaviour : MonoBehaviour {
         if (currSelect == null || !currSelect.activeInHierarchy)
         {
             //Reset first selection
-            GameObject inactive = GameObject.FindGameObjectWithTag("firstButton");
-            eSystem.SetSelectedGameObject(inactive);
+            GameObject firstButton = GameObject.FindGameObjectWithTag("firstButton");
+            eSystem.SetSelectedGameObject(firstButton);
         }
     }
 

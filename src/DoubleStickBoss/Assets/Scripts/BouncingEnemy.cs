@@ -46,8 +46,7 @@ public class BouncingEnemy : BaseEnemy
     void InitMovement()
     {
    
-        Vector3 zeroV = Vector3.zero;
-        gameObject.GetComponent<Rigidbody2D>().velocity = zeroV;
+        gameObject.GetComponent<Rigidbody2D>().velocity = Vector2.zero;
         float angle = Random.Range(0, 2 * Mathf.PI);
         gameObject.transform.Rotate(0, 0, Mathf.Rad2Deg * angle);
         force = new Vector2(0, enemySpeed * 100);
